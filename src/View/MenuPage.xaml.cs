@@ -1,4 +1,3 @@
-using Projeto1.Models;
 using Projeto1.Services.DTO;
 using Projeto1.ViewModel;
 using Xamarin.Forms;

@@ -1,0 +1,9 @@
+namespace Projeto1.Services.DTO
+{
+    public class Localizacao
+    {
+        public string Latitude { get; set; }
+
+        public string Longitude { get; set; }
+    }
+}
