@@ -543,10 +543,10 @@ namespace Projeto1.ViewModel
             // procurar no realm por Frota
             try
             {
-                // An unknown code gives no alert here: Frota becomes null and EhColhedora false.
-                // Only an exception from the query reaches the catch.
+                // An unknown code makes FirstOrDefault return null. Reading Descricao then throws,
+                // and the catch shows the invalid-QR alert.
                 var frota = Realm.All<Frota>().Where(x => x.Codigo == FrotaCodigo).FirstOrDefault();
-                Frota = frota?.Descricao;
+                Frota = frota.Descricao;
                 EhColhedora = (frota?.Esteira == "S");
 
             }

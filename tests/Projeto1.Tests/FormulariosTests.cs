@@ -106,7 +106,9 @@ namespace Projeto1.Tests
             {
                 s.Tocar("NOVO ABASTECIMENTO").Tocar("qr.png").Digitar("XYZ");
                 Assert.Contains("QR inválido ou ilegível.", s.Tela);
-                s.Digitar("ok").Tocar("qr.png").Digitar("");
+                s.Digitar("ok").Tocar("qr.png", vez: 2).Digitar("XYZ");
+                Assert.Contains("QR inválido ou ilegível.", s.Tela);
+                s.Digitar("ok").Tocar("Salvar").Digitar("ok").Tocar("qr.png").Digitar("");
                 Assert.DoesNotContain(">>", s.Tela);
                 Assert.Contains("Clique para selecionar", s.Tela);
             }
