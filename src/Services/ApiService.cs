@@ -38,7 +38,7 @@ namespace Projeto1.Services
 
             foreach (var a in realm.All<Abastecimento>().Where(x => x.Usuario == Settings.Usuario && x.StatusImage != "sent.png").ToList())
             {
-                var (aceito, resposta) = await Postar("api/abastecimentos", new AbastecimentoJson
+                var aceito = await Enviar(realm, "api/abastecimentos", new AbastecimentoJson
                 {
                     Data = a.Data.ToString("yyyy-MM-dd"),
                     Hora = a.Hora,
@@ -59,18 +59,13 @@ namespace Projeto1.Services
                     Horasys = a.Horasys,
                     Token = Settings.Token,
                     Responsavel = a.Responsavel
-                });
-                realm.Write(() =>
-                {
-                    a.StatusImage = aceito ? "sent.png" : "error.png";
-                    a.ErrorMessage = aceito ? "" : resposta.Mensagem;
-                });
+                }, (status, erro) => { a.StatusImage = status; a.ErrorMessage = erro; });
                 if (aceito) enviados++; else recusados++;
             }
 
             foreach (var t in realm.All<Transferencia>().Where(x => x.Usuario == Settings.Usuario && x.StatusImage != "sent.png").ToList())
             {
-                var (aceito, resposta) = await Postar("api/transferencias", new TransferenciaJson
+                var aceito = await Enviar(realm, "api/transferencias", new TransferenciaJson
                 {
                     Data = t.Data.ToString("yyyy-MM-dd"),
                     Hora = t.Hora,
@@ -85,12 +80,7 @@ namespace Projeto1.Services
                     Latitude = t.Latitude,
                     Longitude = t.Longitude,
                     Token = Settings.Token
-                });
-                realm.Write(() =>
-                {
-                    t.StatusImage = aceito ? "sent.png" : "error.png";
-                    t.ErrorMessage = aceito ? "" : resposta.Mensagem;
-                });
+                }, (status, erro) => { t.StatusImage = status; t.ErrorMessage = erro; });
                 if (aceito) enviados++; else recusados++;
             }
 
@@ -101,6 +91,16 @@ namespace Projeto1.Services
             await Baixar<Motorista>(realm, "api/motoristas", (x, id) => x.Id = id);
 
             return $"{enviados} registro(s) enviado(s), {recusados} recusado(s). Listas atualizadas.";
+        }
+
+        /// <summary>
+        /// Posts one record and marks it "sent.png", or "error.png" with the server's message.
+        /// </summary>
+        async Task<bool> Enviar(Realm realm, string caminho, object registro, Action<string, string> marcar)
+        {
+            var (aceito, resposta) = await Postar(caminho, registro);
+            realm.Write(() => marcar(aceito ? "sent.png" : "error.png", aceito ? "" : resposta.Mensagem));
+            return aceito;
         }
 
         /// <summary>

@@ -110,13 +110,13 @@ namespace Host
         /// </summary>
         void AtualizarPaginas()
         {
-            var principal = Application.Current?.MainPage;
-            if (principal == null)
+            var raiz = Application.Current?.MainPage;
+            if (raiz == null)
                 return;
-            principal.IsPlatformEnabled = true;
+            raiz.IsPlatformEnabled = true;
 
-            var modais = principal.Navigation.ModalStack;
-            var folha = modais.Count > 0 ? modais[modais.Count - 1] : principal;
+            var modais = raiz.Navigation.ModalStack;
+            var folha = modais.Count > 0 ? modais[modais.Count - 1] : raiz;
             while (folha is IPageContainer<Page> container && container.CurrentPage != null)
             {
                 folha.IsPlatformEnabled = true;
@@ -178,12 +178,12 @@ namespace Host
 
         void Voltar()
         {
-            var principal = Application.Current.MainPage;
-            var modais = principal.Navigation.ModalStack;
+            var raiz = Application.Current.MainPage;
+            var modais = raiz.Navigation.ModalStack;
             if (modais.Count == 0)
-                principal.SendBackButtonPressed();
+                raiz.SendBackButtonPressed();
             else if (!modais[modais.Count - 1].SendBackButtonPressed())
-                principal.Navigation.PopModalAsync();
+                raiz.Navigation.PopModalAsync();
         }
 
         void Imprimir()

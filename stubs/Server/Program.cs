@@ -5,15 +5,20 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Text.Encodings.Web;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
 
 namespace Server
 {
     public static class Servidor
     {
         public const string EnderecoPadrao = "http://127.0.0.1:5080";
+
+        static readonly JsonSerializerOptions Legivel = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         public static void Main(string[] args)
         {
@@ -26,6 +31,7 @@ namespace Server
         public static WebApplication Criar(string[] args)
         {
             var builder = WebApplication.CreateBuilder(args);
+            builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
             var app = builder.Build();
             var dados = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "dados.json")));
             var tokens = new ConcurrentDictionary<string, string>();
@@ -54,7 +60,7 @@ namespace Server
 
                     registro.Remove("token");
                     recebidos.Add(registro);
-                    Console.WriteLine($"{tipo} de {usuario}: {registro.ToJsonString()}");
+                    Console.WriteLine($"{tipo} de {usuario}: {registro.ToJsonString(Legivel)}");
                     return Results.Json(new { mensagem = "Recebido." });
                 });
 

@@ -12,7 +12,7 @@ namespace Projeto1.Tests
 {
     public sealed class ServidorEmTeste : IDisposable
     {
-        public WebApplication Servidor { get; } = Server.Servidor.Criar(new[] { "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning" });
+        public WebApplication Servidor { get; } = Server.Servidor.Criar(new[] { "--urls", "http://127.0.0.1:0" });
 
         public ServidorEmTeste() => Servidor.StartAsync().Wait();
 
