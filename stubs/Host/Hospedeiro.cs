@@ -194,6 +194,9 @@ namespace Host
             if (paginaVisivel != null)
             {
                 tela.AppendLine($"==== {paginaVisivel.Title} ====");
+                // The navigation bar's back arrow pops the page without asking it, as on Android.
+                if (paginaVisivel.Parent is NavigationPage navegacao && navegacao.Navigation.NavigationStack.Count > 1)
+                    Acao(tela, "(barra) <- voltar", true, _ => navegacao.PopAsync());
                 foreach (var item in paginaVisivel.ToolbarItems)
                     Acao(tela, $"(barra) {item.Text}", item.IsEnabled, _ => ((IMenuItemController)item).Activate());
                 Percorrer(paginaVisivel, tela, true);

@@ -72,7 +72,7 @@ namespace Projeto1.Tests
             {
                 s.Tocar("Enviado 1");
                 Assert.Contains("    Enviado 1 (desativado)", s.Tela);
-                Assert.DoesNotContain("[2]", s.Tela);
+                Assert.DoesNotContain("[3]", s.Tela);
                 s.Tocar("Salvar");
                 Assert.Contains("==== Abastecimentos ====", s.Tela);
                 Assert.Equal(3, s.Realm.All<Abastecimento>().Count());
