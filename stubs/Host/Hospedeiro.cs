@@ -92,7 +92,7 @@ namespace Host
                     }
                     catch (Exception e)
                     {
-                        saida.WriteLine($"Exceção não tratada: {e.GetType().Name}: {e.Message}");
+                        saida.WriteLine($"Erro: {e.GetType().Name}: {e.Message}");
                     }
                     AtualizarPaginas();
                     sujo = true;
