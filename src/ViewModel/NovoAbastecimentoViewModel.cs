@@ -294,7 +294,7 @@ namespace Projeto1.ViewModel
                 return;
             }
 
-            if (String.IsNullOrEmpty(Ponto))
+            if (String.IsNullOrEmpty(Ponto) || Ponto.Equals("Clique para selecionar"))
             {
                 await DisplayAlert("Erro", "Necessário selecionar um ponto de abastecimento.", "ok");
                 IsBusy = false;
@@ -316,6 +316,13 @@ namespace Projeto1.ViewModel
                 return;
             }
 
+            if (EhColhedora && string.IsNullOrWhiteSpace(Hes))
+            {
+                await DisplayAlert("Erro", "Necessário informar Km/h Esteira.", "ok");
+                IsBusy = false;
+                return;
+            }
+
             if (String.IsNullOrEmpty(Responsavel))
             {
                 await DisplayAlert("Erro", "Necessário informar o responsável pelo abastecimento.", "ok");
@@ -330,7 +337,7 @@ namespace Projeto1.ViewModel
                 return;
             }
 
-            if (String.IsNullOrEmpty(Combustivel))
+            if (String.IsNullOrEmpty(Combustivel) || Combustivel.Equals("Clique para selecionar"))
             {
                 await DisplayAlert("Erro", "Necessário selecionar o tipo de combustível.", "ok");
                 IsBusy = false;

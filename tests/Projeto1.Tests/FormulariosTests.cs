@@ -77,6 +77,9 @@ namespace Projeto1.Tests
                 Assert.Contains("quantidade de combustível", s.Tela);
                 s.Digitar("ok");
                 Assert.DoesNotContain("Confirmar", s.Tela);
+                s.Tocar("Digite Aqui!", "40").Tocar("Salvar").Tocar("1.0", vez: 2).Tocar("Confirmar");
+                Assert.Contains("Necessário informar Km/h Esteira.", s.Tela);
+                s.Digitar("ok");
                 Assert.Empty(s.Realm.All<Abastecimento>());
             }
         }

@@ -111,10 +111,9 @@ namespace Projeto1.ViewModel.Helpers
                 {
                     ListaCombustivel = null;
                     // Both sides are lowercased and stripped of accents, so "oleo" matches "Óleo";
-                    // a null Descricao throws, the catch below swallows it and the list stays
-                    // null, read as empty.
+                    // an item with no Descricao does not match.
                     ListaCombustivel = new ObservableCollection<Combustivel>(CombustivelTodos.Where(
-                        x => x.Descricao.ToLower().RemoveAccents().Contains(Filtro.ToLower().RemoveAccents())
+                        x => x.Descricao != null && x.Descricao.ToLower().RemoveAccents().Contains(Filtro.ToLower().RemoveAccents())
                         ));
                 }
 

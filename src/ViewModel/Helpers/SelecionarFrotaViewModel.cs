@@ -140,7 +140,7 @@ namespace Projeto1.ViewModel.Helpers
                     // The text filter runs over the already type-filtered list, so both filters
                     // apply together.
                     Frota = new ObservableCollection<Frota>(Frota.Where(
-                            x => x.Descricao.ToLower().RemoveAccents().Contains(Filtro.ToLower().RemoveAccents())));
+                            x => x.Descricao != null && x.Descricao.ToLower().RemoveAccents().Contains(Filtro.ToLower().RemoveAccents())));
                 }
 
             }

@@ -109,10 +109,10 @@ namespace Projeto1.ViewModel.Helpers
                 else
                 {
                     ListaMotorista = null;
-                    // Matching is case- and accent-insensitive on both sides; a null Descricao
-                    // throws and is swallowed, leaving the list empty.
+                    // Matching is case- and accent-insensitive on both sides; a driver with no
+                    // Descricao does not match.
                     ListaMotorista = new ObservableCollection<Motorista>(MotoristaTodos.Where(
-                        x => x.Descricao.ToLower().RemoveAccents().Contains(Filtro.ToLower().RemoveAccents())
+                        x => x.Descricao != null && x.Descricao.ToLower().RemoveAccents().Contains(Filtro.ToLower().RemoveAccents())
                         ));
                 }
 

@@ -110,10 +110,9 @@ namespace Projeto1.ViewModel.Helpers
                 {
                     ListaPontoAbastecimento = null;
                     // Both sides are lowercased and have accents removed, so "posto sao" matches
-                    // "Posto São"; a null Descricao throws, the catch swallows it, and the list
-                    // stays null, which reads as empty.
+                    // "Posto São"; a point with no Descricao does not match.
                     ListaPontoAbastecimento = new ObservableCollection<PontoAbastecimento>(PontoAbastecimentoTodos.Where(
-                        x => x.Descricao.ToLower().RemoveAccents().Contains(Filtro.ToLower().RemoveAccents())
+                        x => x.Descricao != null && x.Descricao.ToLower().RemoveAccents().Contains(Filtro.ToLower().RemoveAccents())
                         ));
                 }
 
