@@ -231,7 +231,7 @@ namespace Projeto1.ViewModel
                 return;
             }
 
-            if (String.IsNullOrEmpty(Motorista))
+            if (String.IsNullOrEmpty(Motorista) || Motorista.Equals("Clique para selecionar"))
             {
                 await DisplayAlert("Erro", "Necessário selecionar o motorista.", "ok");
                 IsBusy = false;
@@ -330,7 +330,7 @@ namespace Projeto1.ViewModel
                 return;
             }
 
-            if (String.IsNullOrEmpty(Motorista))
+            if (String.IsNullOrEmpty(Motorista) || Motorista.Equals("Clique para selecionar"))
             {
                 await DisplayAlert("Erro", "Necessário selecionar o motorista.", "ok");
                 IsBusy = false;

@@ -72,8 +72,10 @@ namespace Projeto1.Tests
                 s.Digitar("ok").Tocar("Digite Aqui!", "10").Tocar("Salvar");
                 Assert.Contains("responsável", s.Tela);
                 s.Digitar("ok").Tocar("Digite Aqui!", "Ana").Tocar("Salvar");
+                Assert.Contains("selecionar o motorista.", s.Tela);
+                s.Digitar("ok").Tocar("Clique para selecionar").Tocar("(linha) José").Tocar("Salvar");
                 Assert.Contains("tipo de combustível", s.Tela);
-                s.Digitar("ok").Tocar("Clique para selecionar").Tocar("(linha) José").Tocar("Clique para selecionar").Tocar("(linha) Gasolina").Tocar("Salvar");
+                s.Digitar("ok").Tocar("Clique para selecionar").Tocar("(linha) Gasolina").Tocar("Salvar");
                 Assert.Contains("quantidade de combustível", s.Tela);
                 s.Digitar("ok");
                 Assert.DoesNotContain("Confirmar", s.Tela);
