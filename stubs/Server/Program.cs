@@ -1,6 +1,6 @@
 // Server stand-in: the company's server as far as the app calls it. Users and the five lists come
 // from dados.json beside it; login hands out tokens, and records posted with a token it handed out
-// are kept in memory and printed. Start: dotnet run --project stubs/Server [--urls http://127.0.0.1:PORT]
+// are printed. Start: dotnet run --project stubs/Server [--urls http://127.0.0.1:PORT]
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -35,7 +35,6 @@ namespace Server
             var app = builder.Build();
             var dados = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "dados.json")));
             var tokens = new ConcurrentDictionary<string, string>();
-            var recebidos = new ConcurrentBag<JsonNode>();
 
             app.MapPost("/api/login", (JsonObject login) =>
             {
@@ -59,7 +58,6 @@ namespace Server
                         return Results.Json(new { mensagem = "Token inválido ou expirado. Faça login novamente." }, statusCode: 401);
 
                     registro.Remove("token");
-                    recebidos.Add(registro);
                     Console.WriteLine($"{tipo} de {usuario}: {registro.ToJsonString(Legivel)}");
                     return Results.Json(new { mensagem = "Recebido." });
                 });
