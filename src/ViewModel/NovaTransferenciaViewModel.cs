@@ -576,10 +576,10 @@ namespace Projeto1.ViewModel
 		{
 			IsBusy = true;
 
-			SelecionarCombustivelPage selecionarPontoAbastecimentoPage = new SelecionarCombustivelPage();
-			await Application.Current.MainPage.Navigation.PushModalAsync(selecionarPontoAbastecimentoPage);
+			SelecionarCombustivelPage selecionarCombustivelPage = new SelecionarCombustivelPage();
+			await Application.Current.MainPage.Navigation.PushModalAsync(selecionarCombustivelPage);
 
-			selecionarPontoAbastecimentoPage.EscolheuCombustivel += EscolheuCombustivel;
+			selecionarCombustivelPage.EscolheuCombustivel += EscolheuCombustivel;
 
 			IsBusy = false;
 		}

@@ -479,8 +479,8 @@ namespace Projeto1.ViewModel
         private void EscolheuCombustivel(object sender, EventArgs e)
         {
             // recuperar combustível selecionado
-            var frota = (Combustivel)((ItemTappedEventArgs)e).Item;
-            Combustivel = frota.Descricao;
+            var combustivel = (Combustivel)((ItemTappedEventArgs)e).Item;
+            Combustivel = combustivel.Descricao;
         }
 
         /// <summary>
@@ -502,8 +502,8 @@ namespace Projeto1.ViewModel
         private void EscolheuMotorista(object sender, EventArgs e)
         {
             // recuperar motorista selecionado
-            var frota = (Motorista)((ItemTappedEventArgs)e).Item;
-            Motorista = frota.Descricao;
+            var motorista = (Motorista)((ItemTappedEventArgs)e).Item;
+            Motorista = motorista.Descricao;
         }
 
         /// <summary>
