@@ -39,11 +39,10 @@ namespace Projeto1.View
         /// </summary>
         void EtrKmAtual_TextChanged(System.Object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
-            var comp = e;
-            if (comp.NewTextValue != comp.OldTextValue)
+            if (e.NewTextValue != e.OldTextValue)
             {
                 Entry entry = (Entry)sender;
-                string text = Regex.Replace(comp.NewTextValue, "[^0-9]", "");
+                string text = Regex.Replace(e.NewTextValue, "[^0-9]", "");
                 text = text.PadLeft(9);
                 if (text.Length > 9)
                 {
@@ -63,11 +62,10 @@ namespace Projeto1.View
         /// </summary>
         void EtrKmEsteira_TextChanged(System.Object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
-            var comp = e;
-            if (comp.NewTextValue != comp.OldTextValue)
+            if (e.NewTextValue != e.OldTextValue)
             {
                 Entry entry = (Entry)sender;
-                string text = Regex.Replace(comp.NewTextValue, "[^0-9]", "");
+                string text = Regex.Replace(e.NewTextValue, "[^0-9]", "");
                 text = text.PadLeft(9);
                 if (text.Length > 9)
                 {
@@ -86,11 +84,10 @@ namespace Projeto1.View
         /// </summary>
         void EtrQuantidadeLitros_TextChanged(System.Object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
-            var comp = e;
-            if (comp.NewTextValue != comp.OldTextValue)
+            if (e.NewTextValue != e.OldTextValue)
             {
                 Entry entry = (Entry)sender;
-                string text = Regex.Replace(comp.NewTextValue, "[^0-9]", "");
+                string text = Regex.Replace(e.NewTextValue, "[^0-9]", "");
                 text = text.PadLeft(9);
                 if (text.Length > 9)
                 {
