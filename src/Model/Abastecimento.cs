@@ -41,12 +41,6 @@ namespace Projeto1.Model
             this.Horasys = abastecimento.Horasys;
             this.Latitude = abastecimento.Latitude;
             this.Longitude = abastecimento.Longitude;
-            // Latitude, Longitude, Datasys and Horasys are assigned twice; the second assignment
-            // writes the same values again.
-            this.Latitude = abastecimento.Latitude;
-            this.Longitude = abastecimento.Longitude;
-            this.Datasys = abastecimento.Datasys;
-            this.Horasys = abastecimento.Horasys;
             this.Responsavel = abastecimento.Responsavel;
             this.StatusImage = abastecimento.StatusImage;
             this.ErrorMessage = abastecimento.ErrorMessage;
